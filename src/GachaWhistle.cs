@@ -1,0 +1,32 @@
+using UnityEngine;
+
+public class GachaWhistle : InteractableWithCharacter
+{
+    private bool isOnCharacter;
+
+    public override bool OnReleasedOnCharacter(Character character)
+    {
+        return false;
+    }
+
+    public override void OnDraggingOverCharacter(Character character)
+    {
+        // Dogs and lying or sleeping characters are skipped. The flag makes the whistle sound once
+        // per entry instead of on every drag frame.
+        if (character.CharacterType != CharacterType.Dog && !character.isLying && !character.isSleeping && !isOnCharacter)
+        {
+            isOnCharacter = true;
+            CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.gachaWhistle);
+        }
+    }
+
+    public override void OnDraggingExitCharacter(Character character)
+    {
+        // The same condition gates the reset, so only a character that could set the flag clears
+        // it.
+        if (character.CharacterType != CharacterType.Dog && !character.isLying && !character.isSleeping)
+        {
+            isOnCharacter = false;
+        }
+    }
+}
