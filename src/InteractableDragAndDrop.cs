@@ -515,7 +515,7 @@ public class InteractableDragAndDrop : MonoBehaviour
 
     private void BackToParentCluster()
     {
-        interactable.cluster.ParentCluster.CollectInteractableCluster(interactable.cluster, disableDragAndDropReceiver: false);
+        interactable.cluster.ParentCluster.CollectInteractableCluster(interactable.cluster, isStart: false);
     }
 
     private void AvoidOverlappingWithOtherInteractables()

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Example {
+
+	public static partial class Scene {
+
+		static void BuildProps() {
+		}
+	}
+}

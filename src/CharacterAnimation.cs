@@ -1,0 +1,8 @@
+/// <summary>
+/// Poses a character can show.
+/// </summary>
+public enum CharacterAnimation {
+	IDLE,
+	WALK,
+	SIT_DOWN
+}

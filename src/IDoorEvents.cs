@@ -1,0 +1,6 @@
+/// <summary>
+/// Components beside a Door told when it opens or closes.
+/// </summary>
+public interface IDoorEvents {
+	void OnDoorChanged(bool isDoorOpen);
+}
