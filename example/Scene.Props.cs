@@ -1,10 +1,12 @@
-using UnityEngine;
-
 namespace Example {
 
 	public static partial class Scene {
 
 		static void BuildProps() {
+			BuildSupermarket();
+			BuildBoutique();
+			BuildPark();
+			BuildFamilyItems();
 		}
 	}
 }

@@ -1,0 +1,11 @@
+using UnityEngine;
+using TouchScript.Gestures;
+
+namespace Example {
+
+	public static partial class Scene {
+
+		static void BuildSupermarket() {
+		}
+	}
+}
