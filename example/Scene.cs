@@ -81,15 +81,17 @@ namespace Example {
 		}
 
 		/// <summary>
-		/// The object named so among all objects, or the path "A/B/C" below the object named A.
+		/// The object named so among all objects, or the path "A/B/C" below the object named A; an
+		/// active one first where several have the name.
 		/// </summary>
 		public static GameObject Find(string name) {
 			string[] parts = name.Split('/');
-			Transform found = UnityEngine.Object.FindObjectsOfType<Transform>(true).FirstOrDefault(t => t.name == parts[0]);
-			for (int i = 1; found != null && i < parts.Length; i++) {
-				found = found.GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == parts[i]);
+			Transform[] found = UnityEngine.Object.FindObjectsOfType<Transform>(true).Where(t => t.name == parts[0]).ToArray();
+			for (int i = 1; i < parts.Length; i++) {
+				found = found.SelectMany(t => t.GetComponentsInChildren<Transform>(true)).Where(t => t.name == parts[i]).ToArray();
 			}
-			return found != null ? found.gameObject : null;
+			Transform first = found.OrderBy(t => t.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault();
+			return first != null ? first.gameObject : null;
 		}
 
 		static Image UIImage(string name, Transform parent, Vector3 localPosition) {
