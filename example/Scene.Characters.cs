@@ -79,6 +79,13 @@ namespace Example {
 			character.CharacterType = type;
 			character.characterJob = job;
 			Transform view = interactable.view.transform;
+			// The dock puts a character at its room's origin, 17.2 from the camera, and hands it the
+			// finger there (ForceTouchFocusOnPosition): its touch area moves 4 − distance toward the
+			// camera in its parent's space and is scaled ×20. Under a pivot of half depth it moves
+			// half as far and stays in front of the camera; on screen nothing changes.
+			Transform touchPivot = Make("TouchPivot", root, Vector3.zero).transform;
+			touchPivot.localScale = new Vector3(1, 1, 0.5f);
+			interactable.touchDetector.transform.SetParent(touchPivot, true);
 
 			CharacterAnimationsBase animations = root.GetComponent<CharacterAnimationsBase>();
 			animations.idleView = Make("Idle", view, Vector3.zero);
@@ -106,10 +113,10 @@ namespace Example {
 			character.mouthPivot = Make("MouthPivot", root, new Vector3(0, height * 0.78f, -0.2f)).transform;
 
 			// Receivers don't overlap on screen: head above, body in the middle, hands beside it.
-			character.HeadReceiver = MakeReceiver("HeadReceiver", character, CharacterBodyPart.Head, new Vector3(0, height * 0.87f, 0), new Vector3(0.6f, height * 0.26f, 0.6f));
-			character.BodyReceiver = MakeReceiver("BodyReceiver", character, CharacterBodyPart.WholeBody, new Vector3(0, height * 0.45f, 0), new Vector3(0.5f, height * 0.5f, 0.6f));
-			character.LeftArmReceiver = MakeReceiver("LeftArmReceiver", character, CharacterBodyPart.LeftArm, new Vector3(-0.45f, height * 0.45f, 0), new Vector3(0.4f, height * 0.5f, 0.6f));
-			character.RightArmReceiver = MakeReceiver("RightArmReceiver", character, CharacterBodyPart.RightArm, new Vector3(0.45f, height * 0.45f, 0), new Vector3(0.4f, height * 0.5f, 0.6f));
+			character.HeadReceiver = MakeReceiver("HeadReceiver", character, CharacterBodyPart.Head, new Vector3(0, height * 0.87f, 0), new Vector3(0.7f, height * 0.26f, 0.4f));
+			character.BodyReceiver = MakeReceiver("BodyReceiver", character, CharacterBodyPart.WholeBody, new Vector3(0, height * 0.45f, 0), new Vector3(0.7f, height * 0.5f, 0.4f));
+			character.LeftArmReceiver = MakeReceiver("LeftArmReceiver", character, CharacterBodyPart.LeftArm, new Vector3(-0.55f, height * 0.45f, 0), new Vector3(0.4f, height * 0.5f, 0.4f));
+			character.RightArmReceiver = MakeReceiver("RightArmReceiver", character, CharacterBodyPart.RightArm, new Vector3(0.55f, height * 0.45f, 0), new Vector3(0.4f, height * 0.5f, 0.4f));
 
 			character.HeadTouchDetector = MakeWearableTouch("HeadTouch", character, CharacterBodyPart.Head, character.HeadReceiver.transform.localPosition);
 			character.BodyTouchDetector = MakeWearableTouch("BodyTouch", character, CharacterBodyPart.WholeBody, character.BodyReceiver.transform.localPosition);
@@ -163,34 +170,43 @@ namespace Example {
 			Transform bottomRightAnchor = Make("BottomRightAnchor", camera, Vector3.zero).transform;
 			Transform bottomAnchor = Make("BottomAnchor", camera, new Vector3(0, 0, 5.5f)).transform;
 			Transform dockTransform = Make("Dock", bottomAnchor, Vector3.zero).transform;
-			Dock = dockTransform.gameObject.AddComponent<CharacterSelectionDock>();
 			GameObject sliderObject = TouchArea("DockSlider", dockTransform, Vector3.zero, new Vector2(0.6f, 0.6f), typeof(TapGesture), typeof(TransformGesture));
 			sliderObject.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0.25f);
 			Slider = sliderObject.AddComponent<DockSlider>();
-			Slider.selectionDock = Dock;
 			Slider.dockTransform = dockTransform;
 			Slider.dragger = Make("Dragger", sliderObject.transform, Vector3.zero).transform;
+			// The drop detectors reach from the buttons up to where a dragged character's feet can go
+			// (the drag box's near bottom), also while the dock is closed.
+			GameObject dockDetector = Make("DockDetector", dockTransform, new Vector3(0, 1.05f, 0));
+			BoxCollider characterDetector = Box(dockDetector, new Vector3(6, 1.5f, 0.5f), ReceiverLayer);
+			dockDetector.AddComponent<CharacterSelectionDetector>();
+			Transform buttonsGroup = Make("Buttons", dockTransform, new Vector3(0, -0.45f, 0)).transform;
+			CharacterSelectionButton[] buttons = new CharacterSelectionButton[DockButtonsCount];
+			for (int i = 0; i < DockButtonsCount; i++) {
+				buttons[i] = MakeDockButton(Characters[i], buttonsGroup);
+			}
 
+			// The dock comes after its buttons, so their Start (which lowers them) has run when the
+			// dock's Start hides those of the characters in the room.
+			Dock = dockTransform.gameObject.AddComponent<CharacterSelectionDock>();
+			Slider.selectionDock = Dock;
 			Dock.slider = Slider;
 			Dock.characters = Characters;
-			Dock.charactersGroup = Make("Buttons", dockTransform, new Vector3(0, -0.45f, 0)).transform;
+			Dock.charactersGroup = buttonsGroup;
 			Dock.dockButton = sliderObject.transform;
 			Dock.bottomRightAnchor = bottomRightAnchor;
 			Dock.bottomAnchor = bottomAnchor;
-			GameObject dockDetector = Make("DockDetector", dockTransform, new Vector3(0, 0.3f, 0));
-			Dock.characterDetector = Box(dockDetector, new Vector3(6, 1, 0.5f), ReceiverLayer);
-			dockDetector.AddComponent<CharacterSelectionDetector>().dock = Dock;
-
-			Dock.characterSelectionButtons = new CharacterSelectionButton[DockButtonsCount];
-			for (int i = 0; i < DockButtonsCount; i++) {
-				Dock.characterSelectionButtons[i] = MakeDockButton(Characters[i]);
-			}
+			Dock.characterDetector = characterDetector;
+			Dock.characterSelectionButtons = buttons;
 			Dock.freeCharacterSelectionButtons = new CharacterSelectionButton[8];
-			Array.Copy(Dock.characterSelectionButtons, Dock.freeCharacterSelectionButtons, 8);
+			Array.Copy(buttons, Dock.freeCharacterSelectionButtons, 8);
+			foreach (CharacterSelectionDetector detector in dockTransform.GetComponentsInChildren<CharacterSelectionDetector>(true)) {
+				detector.dock = Dock;
+			}
 		}
 
-		static CharacterSelectionButton MakeDockButton(Character character) {
-			GameObject go = Make("Button" + character.name, Dock.charactersGroup, Vector3.zero);
+		static CharacterSelectionButton MakeDockButton(Character character, Transform group) {
+			GameObject go = Make("Button" + character.name, group, Vector3.zero);
 			CharacterLook look = go.AddComponent<CharacterLook>();
 			CharacterSelectionButton button = go.AddComponent<CharacterSelectionButton>();
 			button.characterJob = character.characterJob;
@@ -206,9 +222,8 @@ namespace Example {
 		}
 
 		static BoxCollider MakeDockDetector(string name, CharacterSelectionButton button, int positionDelta) {
-			GameObject go = Make(name, button.transform, new Vector3(0, 0.4f, 0));
+			GameObject go = Make(name, button.transform, new Vector3(0, 1.75f, 0));
 			CharacterSelectionDetector detector = go.AddComponent<CharacterSelectionDetector>();
-			detector.dock = Dock;
 			detector.button = button;
 			detector.positionDelta = positionDelta;
 			return Box(go, new Vector3(0.5f, 1.5f, 0.5f), ReceiverLayer);

@@ -154,6 +154,7 @@ namespace Example {
 			Outdoor[3].closeDoorsAfterEntered = true;
 			AudioSource fountain = Make<AudioSource>("FountainAudio", Outdoor[3].transform, Vector3.zero, typeof(AudioSource));
 			fountain.clip = sceneSound.FountainWater;
+			fountain.loop = true;
 			Outdoor[3].RoomAudioSources.Add(fountain);
 
 			// The depth buttons: outside each room one leads in, inside one leads out.
@@ -165,7 +166,8 @@ namespace Example {
 			// Environment: the train behind the town and the circling bar.
 			EnvironmentController environment = Make<EnvironmentController>("Environment", null, Vector3.zero, typeof(EnvironmentController));
 			environment.train = Make("Train", environment.transform, new Vector3(40, 0.5f, 14)).transform;
-			environment.bar = Make("Bar", Outdoor[3].transform, new Vector3(3, 0, -9)).transform;
+			// The bar circles around its pivot's origin.
+			environment.bar = Make("Bar", Make("BarPivot", Outdoor[3].transform, new Vector3(3, 0, -9)).transform, Vector3.zero).transform;
 
 			BuildUI();
 		}

@@ -1,5 +1,7 @@
 using System.Linq;
 using CalviLioKit;
+using Example;
+using TouchScript;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -50,7 +52,16 @@ namespace Tests {
 		[Fact]
 		public void HomeThenPlayGoesStraightToPlaying() {
 			Game game = new Game();
+			Character walker = new[] { "Father", "Mother" }.Select(Game.Get<Character>).Single(c => !c.IsCaptured);
+			InteractableDragAndDrop drag = walker.GetComponentInChildren<InteractableDragAndDrop>();
+			Vector2 start = Commands.ScreenPoint(drag.gameObject);
+			PointerHost.Press(start);
+			PointerHost.Move(start + new Vector2(0, 40));
+			game.Do("wait 0.2");
+			Assert.True(drag.IsDragging);
 			Assert.Contains("Sound CloseWindow", game.Do("press home"));
+			Assert.False(drag.IsDragging);
+			PointerHost.Release();
 			Assert.Equal(GameState.GameTitle, Game.State);
 			Assert.True(Game.Find("GameTitle").activeInHierarchy);
 			Assert.False(Game.Find("MenuButton").activeInHierarchy);

@@ -105,9 +105,20 @@ namespace UnityEngine {
 
 	/// <summary>Moves by its velocity in 0.02 s steps, falls under gravity, rests on the ground plane y = 0.</summary>
 	public class Rigidbody : Component {
-		public bool isKinematic { get; set; }
+		bool kinematic;
+		Vector3 linearVelocity;
+
+		/// <summary>A kinematic body keeps no velocity: becoming kinematic stops it.</summary>
+		public bool isKinematic {
+			get { return kinematic; }
+			set { kinematic = value; if (value) linearVelocity = Vector3.zero; }
+		}
 		public bool useGravity { get; set; } = true;
-		public Vector3 velocity { get; set; }
+		/// <summary>Setting the velocity of a kinematic body is ignored, as the engine does.</summary>
+		public Vector3 velocity {
+			get { return linearVelocity; }
+			set { if (!kinematic) linearVelocity = value; }
+		}
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
 
