@@ -112,7 +112,10 @@ namespace Example {
 			character.BodyPivot = Make("BodyPivot", root, new Vector3(0, height * 0.5f, 0)).transform;
 			character.mouthPivot = Make("MouthPivot", root, new Vector3(0, height * 0.78f, -0.2f)).transform;
 
-			// Receivers don't overlap on screen: head above, body in the middle, hands beside it.
+			// Receivers don't overlap on screen: head above, body in the middle, hands beside it. The
+			// body one is as wide as the body and all are thin, so the slanting ray through an item held
+			// over the body stays in one receiver (each receiver entered is a new entry for a cup or
+			// the whistle).
 			character.HeadReceiver = MakeReceiver("HeadReceiver", character, CharacterBodyPart.Head, new Vector3(0, height * 0.87f, 0), new Vector3(0.7f, height * 0.26f, 0.4f));
 			character.BodyReceiver = MakeReceiver("BodyReceiver", character, CharacterBodyPart.WholeBody, new Vector3(0, height * 0.45f, 0), new Vector3(0.7f, height * 0.5f, 0.4f));
 			character.LeftArmReceiver = MakeReceiver("LeftArmReceiver", character, CharacterBodyPart.LeftArm, new Vector3(-0.55f, height * 0.45f, 0), new Vector3(0.4f, height * 0.5f, 0.4f));

@@ -20,7 +20,7 @@ public class Broom_MoveOnDrag : MonoBehaviour, IWhileDragAndDropEvents
         // Starting at -20 makes each swing cover -20° to 20°. Every half-swing plays a sound.
         BroomObj.transform.localRotation = Quaternion.Euler(new Vector3(0, 0, -20));
         BroomObj.DOLocalRotate(new Vector3(0, 0, 20), 0.35f).SetEase(Ease.InOutQuint).SetLoops(-1, LoopType.Yoyo).OnStepComplete(PlayBroomSound);
-//        DustParticles.SetActive(true);
+        DustParticles.SetActive(true);
     }
     public void OnDrop(bool isCaptured)
     {

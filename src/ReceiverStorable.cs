@@ -198,7 +198,7 @@ public class ReceiverStorable : MonoBehaviour, IDragAndDropEvents
         // The slot is freed using the old OrderInReceiver, and only then is it marked -1. Swapping
         // these two lines would free the wrong slot.
         numInteractablesStored--;
-//        SetAvailableSpace(interactable.storable, true);
+        SetAvailableSpace(interactable.storable, true);
 
         interactable.storable.OrderInReceiver = -1;
 

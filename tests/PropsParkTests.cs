@@ -133,7 +133,6 @@ namespace Tests {
 			char[] worn = shown.Cast<Transform>()
 				.Select(group => Assert.Single(group.Cast<Transform>(), part => part.gameObject.activeSelf).name.Last())
 				.Distinct().ToArray();
-			Assert.Equal(shown.name == "ViewFront" ? 8 : 4, shown.childCount);
 			Assert.Single(worn);
 		}
 

@@ -150,26 +150,35 @@ namespace Tests {
 		public void LitterComesBackAfterDisposalAndFreesItsSpot() {
 			Game game = new Game();
 			string[] pieces = { "Litter", "Wrapper" };
+			Vector3[] starts = pieces.Select(At).ToArray();
 			Vector3[] spots = { At("LitterSpot1"), At("LitterSpot2") };
-			System.Func<string> spawned = () => pieces.FirstOrDefault(p => Game.Find(p).activeSelf
-				&& spots.Any(s => Vector3.Distance(s, At(p)) < 0.1f));
+			string spawned = null;
+			// Back and forth between rooms 3 and 4 until litter lies on a spot in room 4 (1 in 4).
+			System.Action trips = () => {
+				for (int i = 0; i < 8 && spawned == null; i++) {
+					game.Do("press left", "wait 1.2", "press right", "wait 1.2");
+					spawned = pieces.FirstOrDefault(p => Game.Find(p).activeSelf && spots.Any(s => Vector3.Distance(s, At(p)) < 0.1f));
+				}
+			};
 			game.Do("press right", "wait 1.2");
-			int trips = 0;
-			for (; spawned() == null && trips < 12; trips++) {
+			trips();
+			Assert.NotNull(spawned);
+			string piece = spawned;
+			Vector3 lying = At(piece);
+			// One piece at a time: while it lies there, room changes put no other.
+			for (int i = 0; i < 3; i++) {
 				game.Do("press left", "wait 1.2", "press right", "wait 1.2");
 			}
-			string piece = spawned();
-			Assert.NotNull(piece);
-			Vector3 start = Game.Get<InteractableDisposable>(piece).GetComponentInChildren<InteractableDragAndDrop>().GetInitialPosition();
+			Assert.Equal(lying, At(piece));
+			Assert.Single(pieces, p => Game.Find(p).activeSelf);
 			game.Do("call " + piece + " InteractableDisposable.Dispose");
 			Assert.False(Game.Find(piece).activeSelf);
 			game.Do("wait 1.5");
 			Assert.True(Game.Find(piece).activeSelf);
-			Near(start, At(piece));
-			for (trips = 0; spawned() == null && trips < 12; trips++) {
-				game.Do("press left", "wait 1.2", "press right", "wait 1.2");
-			}
-			Assert.NotNull(spawned());
+			Near(starts[System.Array.IndexOf(pieces, piece)], At(piece));
+			spawned = null;
+			trips();
+			Assert.NotNull(spawned);
 		}
 	}
 }
