@@ -153,18 +153,25 @@ namespace Tests {
 			Game game = new Game();
 			string adult = StandingAdult;
 			Character character = Game.Get<Character>(adult);
-			game.Do("drag Hat " + adult + "/RightArmReceiver", "wait 0.5", "drag Umbrella " + adult + "/HeadReceiver", "wait 0.5");
-			Assert.Null(character.RightHandInteractable);
-			Assert.Null(character.HeadInteractable);
+			InteractableWearable hat = Hat.GetComponent<InteractableWearable>();
+			// A second hat, built under an inactive holder so that it wakes with all its parts.
+			GameObject holder = Scene.Make("Caps", Game.Find("Outdoor3/Interactables").transform, Vector3.zero);
+			holder.SetActive(false);
+			Interactable cap = Scene.MakeItem("Cap", holder.transform, new Vector3(-1, 0, -9.5f), new Vector3(0.5f, 0.3f, 0.5f), typeof(InteractableWearable));
+			cap.GetComponent<InteractableWearable>().IsWearableOnHead = true;
+			holder.SetActive(true);
 
-			Interactable second = Scene.MakeItem("Cap", Game.Find("Outdoor3/Interactables").transform, new Vector3(-1, 0, -9.5f), new Vector3(0.5f, 0.3f, 0.5f), typeof(InteractableWearable));
-			second.GetComponent<InteractableWearable>().IsWearableOnHead = true;
-			game.Do("drag Hat " + adult + "/HeadReceiver", "wait 0.5", "drag Cap " + adult + "/HeadReceiver", "wait 0.5");
-			Assert.Same(second.wearable, character.HeadInteractable);
-			Assert.False(Hat.GetComponent<InteractableWearable>().IsWeared);
-			System.Console.WriteLine("DBG " + string.Join("|", game.Do("show Cap", "show Hat InteractableWearable")) + " head=" + character.HeadInteractable);
-			Assert.Same(Game.Find("Outdoor3/Interactables").transform, Hat.transform.parent);
+			game.Do("drag Hat " + adult + "/HeadReceiver", "wait 0.5");
+			Assert.Same(hat, character.HeadInteractable);
+			game.Do("drag Cap " + adult + "/HeadReceiver", "wait 0.5");
+			Assert.Same(cap.wearable, character.HeadInteractable);
+			Assert.False(hat.IsWeared);
+			Assert.Same(Game.Find("Outdoor3/Interactables").transform, hat.transform.parent);
 			Assert.False(character.characterLook.hair.activeSelf);
+
+			game.Do("drag Umbrella " + adult + "/HeadReceiver", "wait 0.5", "drag Hat " + adult + "/RightArmReceiver", "wait 0.5");
+			Assert.Same(cap.wearable, character.HeadInteractable);
+			Assert.Null(character.RightHandInteractable);
 		}
 
 		[Fact]
@@ -197,9 +204,9 @@ namespace Tests {
 		[Fact]
 		public void WhistleSoundsOnceOverAKidAndNotOverTheDog() {
 			Game game = new Game();
-			Assert.Single(game.Do("drag Whistle " + StandingKid + "/RightArmReceiver"), "Sound gachaWhistle");
-			game.Do("tap DockSlider", "wait 1", "drag ButtonDog 1550,450", "wait 1");
+			game.Do("tap DockSlider", "wait 1", "drag ButtonDog 1450,450", "wait 1");
 			Assert.DoesNotContain("Sound gachaWhistle", game.Do("drag Whistle Dog"));
+			Assert.Single(game.Do("drag Whistle " + StandingKid + "/RightArmReceiver"), "Sound gachaWhistle");
 		}
 
 		[Fact]
