@@ -35,6 +35,8 @@ namespace Example {
 				}
 			} catch (IndexOutOfRangeException) {
 				return "missing argument";
+			} catch (Exception e) {
+				return (e.InnerException ?? e).Message;
 			}
 		}
 
@@ -148,7 +150,7 @@ namespace Example {
 				return "no object " + target;
 			}
 			string[] parts = method.Split('.');
-			Component component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == parts[0]);
+			Component component = go.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == parts[0] && c.GetType().Assembly == typeof(GameManager).Assembly);
 			if (component == null) {
 				return target + " has no " + parts[0];
 			}
