@@ -156,8 +156,8 @@ public class CharacterSelectionButton : MonoBehaviour {
 	/// </summary>
     public void AddCharacterToDock()
     {
-        // isAnimating stays true until the drop ends. While it is set, ReorderButtons snaps this
-        // button instead of tweening it.
+        // isAnimating stays true until the drop ends or Pop or GoDown kills it. While it is set,
+        // ReorderButtons snaps this button instead of tweening it.
         isAnimating = true;
         // Starts above the dock at y 1.0 and drops with an overshoot to posY.
         view.transform.localPosition = new Vector3(0, 1.0f, -0.4f);
@@ -171,6 +171,7 @@ public class CharacterSelectionButton : MonoBehaviour {
     {
         // Killing first stops a pending GoDown or an earlier Pop from fighting this move.
         view.transform.DOKill();
+        isAnimating = false;
         view.transform.localPosition = new Vector3(0, -1.3f, -0.4f);
         view.transform.DOLocalMoveY(posY, 0.5f).SetEase(Ease.OutBack).SetDelay(delay);
     }
@@ -179,6 +180,7 @@ public class CharacterSelectionButton : MonoBehaviour {
     public void GoDown()
     {
         view.transform.DOKill();
+        isAnimating = false;
         // -1.3 is the same height Pop starts from, so the view is parked out of sight.
         view.transform.DOLocalMoveY(-1.3f, 0.5f).SetEase(Ease.OutExpo);
     }

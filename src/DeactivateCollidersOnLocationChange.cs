@@ -32,4 +32,8 @@ public class DeactivateCollidersOnLocationChange : MonoBehaviour {
 
 	}
 
+	private void OnDestroy () {
+		MessageKit.RemoveObserver(GameDelegate.kMessageLocationChanged,ToggleCollidersOnLocationChange);
+	}
+
 }

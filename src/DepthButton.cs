@@ -12,6 +12,7 @@ public class DepthButton : MonoBehaviour
     RoomController roomController;
     TapGesture gesture;
     bool previousState;
+    bool isHiddenByState;
     bool isBusy;
 
     void OnTap(object obj, System.EventArgs ev)
@@ -28,24 +29,25 @@ public class DepthButton : MonoBehaviour
     {
         switch (GameManager.instance.gameState)
         {
-            // Intro, Paused and GameTitle each hide the arrow and store its visibility. Playing
-            // restores it, and other states leave it as is.
+            // Intro, Paused and GameTitle each hide the arrow and store its visibility, unless a
+            // hiding state already did. Playing restores it, and other states leave it as is.
             case GameState.Intro:
-                previousState = Arrow.gameObject.activeSelf;
+                if (!isHiddenByState) previousState = Arrow.gameObject.activeSelf;
                 Arrow.gameObject.SetActive(false);
                 break;
             case GameState.Paused:
-                previousState = Arrow.gameObject.activeSelf;
+                if (!isHiddenByState) previousState = Arrow.gameObject.activeSelf;
                 Arrow.gameObject.SetActive(false);
                 break;
             case GameState.GameTitle:
-                previousState = Arrow.gameObject.activeSelf;
+                if (!isHiddenByState) previousState = Arrow.gameObject.activeSelf;
                 Arrow.gameObject.SetActive(false);
                 break;
             case GameState.Playing:
                 Arrow.gameObject.SetActive(previousState);
                 break;
         }
+        isHiddenByState = GameManager.instance.gameState != GameState.Playing;
     }
 
     void OnLocationChanging()
@@ -86,6 +88,14 @@ public class DepthButton : MonoBehaviour
         MessageKit.AddObserver(50001, OnLocationChanging);
         //finished transition message
         MessageKit.AddObserver(50002, OnFinishedTransition);
+    }
+
+    void OnDestroy()
+    {
+        if (GameManager.instance != null)
+            GameManager.instance.gameStateChanged -= OnGameStateChanged;
+        MessageKit.RemoveObserver(50001, OnLocationChanging);
+        MessageKit.RemoveObserver(50002, OnFinishedTransition);
     }
 
     void Update()

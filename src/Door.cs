@@ -128,13 +128,15 @@ public class Door : MonoBehaviour
 
     /// <summary>
     /// This closes whatever the current state is, and plays the close sound even if the door is
-    /// already shut. It kills only the rotation tween, leaves the drawer position alone and does
-    /// not call doorEvents.
+    /// already shut. It slides a drawer back too, and does not call doorEvents.
     /// </summary>
     public void ForceCloseDoor()
     {
         if (doorTweener != null)
             doorTweener.Kill();
+
+        if (drawerTweener != null)
+            drawerTweener.Kill();
 
 		if(OnDoorClosedClip != null)
 			GameManager.instance.soundKit.PlayClip(OnDoorClosedClip, SoundKitChannel.SFX_CHANNEL);
@@ -146,6 +148,9 @@ public class Door : MonoBehaviour
         SetCollidersActivatedWhenOpened();
         SetTouchColliderTransform();      
         doorTweener = DoorTransform.DOLocalRotate(DoorClosedAngle, 0.3f, RotateMode.Fast).SetEase(Ease.InOutQuad);
+
+        if (IsDrawer)
+            drawerTweener = DoorTransform.DOLocalMove(DrawerPositionClosed, 0.3f, false).SetEase(Ease.OutQuint);
     }
 
     public virtual bool GetIfDoorOpen()

@@ -22,9 +22,9 @@ public class GachaWhistle : InteractableWithCharacter
 
     public override void OnDraggingExitCharacter(Character character)
     {
-        // The same condition gates the reset, so only a character that could set the flag clears
-        // it.
-        if (character.CharacterType != CharacterType.Dog && !character.isLying && !character.isSleeping)
+        // Only a dog, which can never set the flag, leaves it alone. A character that lay down or
+        // fell asleep meanwhile still clears it.
+        if (character.CharacterType != CharacterType.Dog)
         {
             isOnCharacter = false;
         }

@@ -125,9 +125,9 @@ public class GameUIManager : Singleton<GameUIManager>
 	public void HideGameTitle()
 	{
 		LeftArrow.SetActive(true);	
-		LeftArrow.GetComponent<Image>().enabled = true;
+		LeftArrow.GetComponent<Image>().enabled = false;
 		RightArrow.SetActive(true);
-		RightArrow.GetComponent<Image>().enabled = true;
+		RightArrow.GetComponent<Image>().enabled = false;
 		MenuButton.SetActive(true);
 	
 		
@@ -342,5 +342,11 @@ public class GameUIManager : Singleton<GameUIManager>
 		// Applies the current state right away, since it may have been set before this
 		// subscription.
 		OnGameStateChanged();
+	}
+
+	void OnDestroy ()
+	{
+		MessageKit.RemoveObserver(50001, OnLocationChanging);
+		MessageKit.RemoveObserver(50002, OnLocationChanged);
 	}
 }

@@ -219,7 +219,7 @@ public class InteractableDragAndDrop : MonoBehaviour
     private bool hasProcessedTouchThisFrame;
     public void OnTouching(System.Object obj, EventArgs ev)
     {
-        if (interactable.GetBusy())
+        if (interactable.GetBusy() || !IsDragging)
         {
             return;
         }
@@ -704,11 +704,16 @@ public class InteractableDragAndDrop : MonoBehaviour
     }
 
     /// <summary>
-    /// Repeats the OnDisable unsubscribe. Removing a handler that is not attached does nothing in
-    /// C#.
+    /// Repeats the OnDisable unsubscribe, and leaves the game state event. Removing a handler that
+    /// is not attached does nothing in C#.
     /// </summary>
     private void OnDestroy()
     {
+        if (GameManager.instance != null)
+        {
+            GameManager.instance.gameStateChanged -= OnGameStateChanged;
+        }
+
         if (metaGesture != null)
         {
             metaGesture.TouchBegan -= OnTouchStarted;

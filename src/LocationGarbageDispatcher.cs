@@ -55,4 +55,9 @@ public class LocationGarbageDispatcher : MonoBehaviour
         for (int i = 0; i < garbageObjects.Length; i++)
             garbageObjects[i].gameObject.SetActive(false);
     }
+
+    void OnDestroy()
+    {
+        MessageKit.RemoveObserver(50001, OnLocationChanged);
+    }
 }

@@ -194,7 +194,8 @@ public class ReceiverCollector : MonoBehaviour, IDragAndDropEvents
         }
         else
         {
-            interactable.cluster.AddInteractableToCluster();
+            if (interactable.cluster != null)
+                interactable.cluster.AddInteractableToCluster();
             emptyView.gameObject.SetActive(true);
             fullView.gameObject.SetActive(false);
         }

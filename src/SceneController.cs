@@ -112,6 +112,7 @@ public class SceneController : Singleton<SceneController>
 			return;
 
 		isChangingLocation = true;
+		SavePlayingTimeAnalytics();
 
 		// Kept so the music fade can tell whether the depth actually changed.
 		var oldDepth = actualDepth;

@@ -44,6 +44,7 @@ namespace Tests {
 			Assert.False(Game.Find("GameIntro").activeInHierarchy);
 			Assert.True(Game.Find("TouchManager").activeInHierarchy);
 			Assert.True(Game.Get<Image>("LeftArrow").enabled);
+			Assert.True(Game.Find("Outdoor3/DepthButton/Arrow").activeSelf, "the title and the intro both hid it");
 			Assert.Equal(0.5f, SceneSound.instance.musicSource.volume, 2);
 			Assert.Equal(0.3f, SceneSound.instance.ambianceSource.volume, 2);
 			Assert.NotEqual(40f, Game.Find("Train").transform.position.x);
@@ -119,6 +120,14 @@ namespace Tests {
 			Assert.Contains("Sound closeStoreDoor", game.Do("tap Indoor4/DepthButton", "wait 2"));
 			Assert.Equal(-17.2f, Camera.main.transform.position.z, 3);
 			Assert.Equal(0.5f, SceneSound.instance.musicSource.volume, 2);
+			// A destroyed button no longer hears state changes and location messages.
+			GameObject arrow = Game.Find("Outdoor4/DepthButton/Arrow");
+			Assert.True(arrow.activeSelf);
+			Object.Destroy(Game.Get<DepthButton>("Outdoor4/DepthButton"));
+			game.Do("wait 0.1", "press home");
+			Assert.True(arrow.activeSelf);
+			game.Do("press play", "press right", "wait 1.2");
+			Assert.True(arrow.activeSelf);
 		}
 
 		[Fact]

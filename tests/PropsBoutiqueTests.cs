@@ -61,6 +61,18 @@ namespace Tests {
 			Assert.False(bag.gameObject.activeSelf);
 			Assert.Equal(1, Game.Get<ReceiverCluster>("Indoor2/BagRack/Rack").ActualClusterMembers);
 			Assert.True(collector.emptyView.activeSelf);
+
+			// A bag placed in the room with no rack, tapped empty, goes without a fault.
+			GameObject holder = new GameObject("Holder");
+			holder.SetActive(false);
+			holder.transform.SetParent(RoomItems, false);
+			Interactable roomBag = Scene.MakeItem("RoomBag", holder.transform, new Vector3(0.4f, 0, -9.3f), new Vector3(0.6f, 0.6f, 0.35f));
+			roomBag.touchDetector.gameObject.AddComponent<TouchScript.Gestures.TapGesture>();
+			ReceiverCollector roomCollector = roomBag.gameObject.AddComponent<ReceiverCollector>();
+			roomCollector.emptyView = new GameObject("RoomBagEmpty");
+			roomCollector.fullView = new GameObject("RoomBagFull");
+			holder.SetActive(true);
+			Assert.Contains(game.Do("wait 0.1", "tap RoomBag", "wait 0.5"), line => line.StartsWith("Particles smoke"));
 		}
 
 		[Fact]

@@ -180,6 +180,10 @@ namespace Tests {
 			Assert.False(box.enabled);
 			Assert.Empty(game.Do("tap Gachapon"));
 			Assert.Equal(3, Game.Find("Gachapon/Balls").transform.childCount);
+			// Once its watcher is destroyed, the box is left as it is.
+			Object.Destroy(Game.Get<DeactivateCollidersOnLocationChange>("Indoor5"));
+			game.Do("wait 2", "tap Outdoor5/DepthButton", "wait 2.5");
+			Assert.False(box.enabled);
 		}
 
 		[Fact]

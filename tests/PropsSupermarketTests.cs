@@ -61,6 +61,10 @@ namespace Tests {
 			game.Do("tap FridgeLeftDoor", "wait 0.5");
 			Assert.Equal(closed + 0.9f, Game.Find("FridgeLeftPanel").transform.localPosition.x, 2);
 			Assert.True(Game.Find("FridgeLeftShelf").activeSelf);
+			// Forced shut, the sliding panel goes back too.
+			game.Do("call FridgeLeftDoor SlidingDoor.ForceCloseDoor", "wait 0.5");
+			Assert.Equal(closed, Game.Find("FridgeLeftPanel").transform.localPosition.x, 2);
+			Assert.False(Game.Find("FridgeLeftShelf").activeSelf);
 		}
 
 		[Fact]
@@ -179,6 +183,12 @@ namespace Tests {
 			spawned = null;
 			trips();
 			Assert.NotNull(spawned);
+			// A destroyed dispatcher puts no more litter out.
+			game.Do("call " + spawned + " InteractableDisposable.Dispose", "wait 1.5");
+			Object.Destroy(Game.Get<LocationGarbageDispatcher>("LitterDispatcher"));
+			spawned = null;
+			trips();
+			Assert.Null(spawned);
 		}
 	}
 }
