@@ -85,17 +85,17 @@ public class DepthButton : MonoBehaviour
         OnGameStateChanged();
 
         //location changing message
-        MessageKit.AddObserver(50001, OnLocationChanging);
+        MessageKit.AddObserver(GameDelegate.kMessageLocationChanged, OnLocationChanging);
         //finished transition message
-        MessageKit.AddObserver(50002, OnFinishedTransition);
+        MessageKit.AddObserver(GameDelegate.kMessageLocationFinishedTransition, OnFinishedTransition);
     }
 
     void OnDestroy()
     {
         if (GameManager.instance != null)
             GameManager.instance.gameStateChanged -= OnGameStateChanged;
-        MessageKit.RemoveObserver(50001, OnLocationChanging);
-        MessageKit.RemoveObserver(50002, OnFinishedTransition);
+        MessageKit.RemoveObserver(GameDelegate.kMessageLocationChanged, OnLocationChanging);
+        MessageKit.RemoveObserver(GameDelegate.kMessageLocationFinishedTransition, OnFinishedTransition);
     }
 
     void Update()

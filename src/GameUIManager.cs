@@ -336,8 +336,8 @@ public class GameUIManager : Singleton<GameUIManager>
 		GameManager.instance.gameStateChanged += OnGameStateChanged;
 		
 		// These ids must match the ones the location change is posted with.
-		MessageKit.AddObserver(50001, OnLocationChanging);
-		MessageKit.AddObserver(50002, OnLocationChanged);
+		MessageKit.AddObserver(GameDelegate.kMessageLocationChanged, OnLocationChanging);
+		MessageKit.AddObserver(GameDelegate.kMessageLocationFinishedTransition, OnLocationChanged);
 
 		// Applies the current state right away, since it may have been set before this
 		// subscription.
@@ -346,7 +346,7 @@ public class GameUIManager : Singleton<GameUIManager>
 
 	void OnDestroy ()
 	{
-		MessageKit.RemoveObserver(50001, OnLocationChanging);
-		MessageKit.RemoveObserver(50002, OnLocationChanged);
+		MessageKit.RemoveObserver(GameDelegate.kMessageLocationChanged, OnLocationChanging);
+		MessageKit.RemoveObserver(GameDelegate.kMessageLocationFinishedTransition, OnLocationChanged);
 	}
 }

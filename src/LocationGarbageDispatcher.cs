@@ -18,7 +18,7 @@ public class LocationGarbageDispatcher : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs on every 50001 message, but acts only when this location is the current room.
+    /// Runs on every kMessageLocationChanged message, but acts only when this location is the current room.
     /// </summary>
     void OnLocationChanged()
     {
@@ -50,7 +50,7 @@ public class LocationGarbageDispatcher : MonoBehaviour
     void Start()
     {
         // All litter starts hidden.
-        MessageKit.AddObserver(50001, OnLocationChanged);
+        MessageKit.AddObserver(GameDelegate.kMessageLocationChanged, OnLocationChanged);
 
         for (int i = 0; i < garbageObjects.Length; i++)
             garbageObjects[i].gameObject.SetActive(false);
@@ -58,6 +58,6 @@ public class LocationGarbageDispatcher : MonoBehaviour
 
     void OnDestroy()
     {
-        MessageKit.RemoveObserver(50001, OnLocationChanged);
+        MessageKit.RemoveObserver(GameDelegate.kMessageLocationChanged, OnLocationChanged);
     }
 }

@@ -204,7 +204,7 @@ public class SceneController : Singleton<SceneController>
 
 	/// <summary>
 	/// Rooms 0 and 7 skip the missing neighbour to stay in range. Outdoor rooms 2–4 also enter
-	/// indoor room 3. Listeners of 50001 run after the rooms are entered.
+	/// indoor room 3. kMessageLocationChanged listeners run after the rooms are entered.
 	/// </summary>
 	void ShowVisibleLocations()
 	{
@@ -242,7 +242,7 @@ public class SceneController : Singleton<SceneController>
 			}
 		}
 
-		MessageKit.Post(50001);
+		MessageKit.Post(GameDelegate.kMessageLocationChanged);
 	}
 
 	/// <summary>
@@ -310,7 +310,7 @@ public class SceneController : Singleton<SceneController>
 			}
 		}
 
-		MessageKit.Post(50002);
+		MessageKit.Post(GameDelegate.kMessageLocationFinishedTransition);
 		isChangingLocation = false;
 	}
 
