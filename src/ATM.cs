@@ -43,8 +43,8 @@ public class ATM : MonoBehaviour
                 isBusy = true;
 
                 Gesture gesture = obj as Gesture;
-                CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.GenericButton, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
-                CalviLioKit.Singleton<EffectsController>.instance.ShowTapParticles(gesture.ScreenPosition);
+                GameManager.instance.soundKit.PlayClip(SceneSound.instance.GenericButton, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
+                EffectsController.instance.ShowTapParticles(gesture.ScreenPosition);
 
                 // The bill stays parented to billGroup until dragged, so childCount is unchanged
                 // here and UpdateView below still counts it.
@@ -65,7 +65,7 @@ public class ATM : MonoBehaviour
                     bill.SetBusy(false);
                 });
 
-                CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.onTapOnAtm);
+                GameManager.instance.soundKit.PlayClip(SceneSound.instance.onTapOnAtm);
 
                 UpdateView();
             }

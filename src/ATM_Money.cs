@@ -30,7 +30,7 @@ public class ATM_Money : MonoBehaviour, IWhileDragAndDropEvents {
         if (isOnAtm)
         {
             // This will always use this room group because ATM exists only in this room
-            transform.SetParent(CalviLioKit.Singleton<SceneController>.instance.GetActualRoom().interactablesGroup);
+            transform.SetParent(SceneController.instance.GetActualRoom().interactablesGroup);
             // Frees the ATM to dispense the next bill.
             atm.OnBillRemoved();
 

@@ -18,7 +18,7 @@ public class Balloons_Tap : MonoBehaviour
         // While busy, both repeat taps and the idle sway in Update are blocked.
         isBusy = true;
 
-        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.onTapBallonsAndSign, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
+        GameManager.instance.soundKit.PlayClip(SceneSound.instance.onTapBallonsAndSign, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
 
         View.transform.localScale = new Vector3(1.2f, 0.8f, 1.2f);
         View.DOScale(Vector3.one, 1f).SetEase(Ease.OutElastic);
@@ -28,7 +28,7 @@ public class Balloons_Tap : MonoBehaviour
             .OnComplete(() => { timing = 0; isBusy = false; });
 
         Gesture gesture = obj as Gesture;
-        CalviLioKit.Singleton<EffectsController>.instance.ShowTapParticles(gesture.ScreenPosition);
+        EffectsController.instance.ShowTapParticles(gesture.ScreenPosition);
     }
 
     // Use this for initialization

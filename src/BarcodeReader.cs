@@ -33,7 +33,7 @@ public class BarcodeReader : MonoBehaviour, IDragAndDropEvents
                 lastInteractable = interactable;
 
                 screenPosition = Camera.main.WorldToScreenPoint(transform.position);
-                CalviLioKit.Singleton<EffectsController>.instance.ShowTapParticles(screenPosition);
+                EffectsController.instance.ShowTapParticles(screenPosition);
 
                 HidePrices();
                 int randomNumb;
@@ -51,7 +51,7 @@ public class BarcodeReader : MonoBehaviour, IDragAndDropEvents
 
                 priceObjects[randomNum].SetActive(true);
 
-                CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.barcodeReader);
+                GameManager.instance.soundKit.PlayClip(SceneSound.instance.barcodeReader);
             }
         }
     }

@@ -119,7 +119,7 @@ public class CaptureCharacter : MonoBehaviour,IDragAndDropEvents {
 		characterCaptured.rigidbody.isKinematic = false;
 		// The character returns to the current room's root. Rotation is reset because capture may
 		// have turned the whole transform when ignoreViewRotation is set.
-		characterCaptured.transform.SetParent (Singleton<SceneController>.instance.GetActualRoom ().transform);
+		characterCaptured.transform.SetParent (SceneController.instance.GetActualRoom ().transform);
 		characterCaptured.transform.localRotation = Quaternion.identity;
 
 		// Clears the view offset and turn applied by capture.
@@ -162,7 +162,7 @@ public class CaptureCharacter : MonoBehaviour,IDragAndDropEvents {
 		if (interactable.character != null && !isSomeoneCaptured && isCharacterAcceptableToBeCaptured) {
 			// allowSounds turns on 0.1 s after Start, so captures before that are silent.
 			if (allowSounds) {
-				Singleton<GameManager>.instance.soundKit.PlayClip (Singleton<SceneSound>.instance.OnCharacterCaptured, SoundKitChannel.SFX_CHANNEL);
+				GameManager.instance.soundKit.PlayClip (SceneSound.instance.OnCharacterCaptured, SoundKitChannel.SFX_CHANNEL);
 			}
 			// Turns off the character's own detector and turns on the seat's, so the next drag on
 			// this spot reaches CaptureCharacterTouch and releases the character.

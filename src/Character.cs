@@ -163,17 +163,17 @@ public class Character : MonoBehaviour {
 	/// </summary>
 	public void PlayNormalSound(){
 		switch(CharacterType){
-		case CharacterType.Adult_Male: CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.FatherPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
+		case CharacterType.Adult_Male: GameManager.instance.soundKit.PlayClip(SceneSound.instance.FatherPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
 			break;
-		case CharacterType.Adult_Female: CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.MotherPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
+		case CharacterType.Adult_Female: GameManager.instance.soundKit.PlayClip(SceneSound.instance.MotherPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
 			break;
-		case CharacterType.Kid_Male: CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.SonPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
+		case CharacterType.Kid_Male: GameManager.instance.soundKit.PlayClip(SceneSound.instance.SonPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
 			break;
-		case CharacterType.Kid_Female: CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.DaughterPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
+		case CharacterType.Kid_Female: GameManager.instance.soundKit.PlayClip(SceneSound.instance.DaughterPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
 			break;
-		case CharacterType.Baby: CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.BabyPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
+		case CharacterType.Baby: GameManager.instance.soundKit.PlayClip(SceneSound.instance.BabyPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
 			break;
-		case CharacterType.Dog: CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.CatPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
+		case CharacterType.Dog: GameManager.instance.soundKit.PlayClip(SceneSound.instance.CatPickup, CalviLioKit.SoundKitChannel.VOICE_CHANNEL);
 			break;
 		default:break;
 		}
@@ -205,8 +205,8 @@ public class Character : MonoBehaviour {
         if (characterCaptor != null) {
             characterCaptor.ReleaseCapturedCharacter();
         }
-        CalviLioKit.Singleton<SceneController>.instance.GetRoom(ActualRoomNumber,ActualDepthNumber).OnCharacterLeft(this);
-        CalviLioKit.Singleton<SceneController>.instance.GetActualRoom().OnCharacterJoined(this);
+        SceneController.instance.GetRoom(ActualRoomNumber,ActualDepthNumber).OnCharacterLeft(this);
+        SceneController.instance.GetActualRoom().OnCharacterJoined(this);
 		ActualRoomNumber = newRoom;
 		ActualDepthNumber = newDepth;
 	}

@@ -98,7 +98,7 @@ public class FittingRoom : MonoBehaviour, ICaptureCharacterEvents {
         tapGesture.gameObject.transform.localPosition = new Vector3(-0.39f, 0.88f, -0.15f);
         tapGesture.gameObject.transform.localScale = new Vector3(4f, 1f, 1f);
 
-        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.openCloseCurtain);
+        GameManager.instance.soundKit.PlayClip(SceneSound.instance.openCloseCurtain);
     }
 
     private void OpenCurtains()
@@ -113,7 +113,7 @@ public class FittingRoom : MonoBehaviour, ICaptureCharacterEvents {
         tapGesture.gameObject.transform.localPosition = new Vector3(0.39f, 0.88f, -0.15f);
         tapGesture.gameObject.transform.localScale = Vector3.one;
 
-        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.openCloseCurtain);
+        GameManager.instance.soundKit.PlayClip(SceneSound.instance.openCloseCurtain);
     }
 
     // Use this for initialization

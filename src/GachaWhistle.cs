@@ -16,7 +16,7 @@ public class GachaWhistle : InteractableWithCharacter
         if (character.CharacterType != CharacterType.Dog && !character.isLying && !character.isSleeping && !isOnCharacter)
         {
             isOnCharacter = true;
-            CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.gachaWhistle);
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.gachaWhistle);
         }
     }
 

@@ -28,8 +28,8 @@ public class Gachapon : MonoBehaviour
 
             Gesture gesture = obj as Gesture;
 
-            CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.GenericButton, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
-            CalviLioKit.Singleton<EffectsController>.instance.ShowTapParticles(gesture.ScreenPosition);
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.GenericButton, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
+            EffectsController.instance.ShowTapParticles(gesture.ScreenPosition);
 
             // balls is indexed by the remaining child count, so it must have at least as many
             // entries as the group starts with. The entry matching the ball about to leave is
@@ -42,7 +42,7 @@ public class Gachapon : MonoBehaviour
             // Reparenting the ball out of the group lowers childCount by one, which is how the
             // machine runs empty.
             Interactable ball = gachaponBallsGroup.GetChild(gachaponBallsGroup.childCount - 1).GetComponent<Interactable>();
-            ball.transform.SetParent(CalviLioKit.Singleton<SceneController>.instance.GetActualRoom().interactablesGroup);
+            ball.transform.SetParent(SceneController.instance.GetActualRoom().interactablesGroup);
             ball.transform.localScale = Vector3.one;
             // Velocity is zeroed so the launch force always starts from rest.
             ball.rigidbody.velocity = Vector3.zero;

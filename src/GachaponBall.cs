@@ -22,14 +22,14 @@ public class GachaponBall : MonoBehaviour {
             interactableInsideBall.gameObject.SetActive(true);
             // The content is moved into the room's group before this ball is deactivated below, so
             // it no longer hangs off the ball's hierarchy.
-            interactableInsideBall.transform.SetParent(CalviLioKit.Singleton<SceneController>.instance.GetActualRoom().interactablesGroup);
+            interactableInsideBall.transform.SetParent(SceneController.instance.GetActualRoom().interactablesGroup);
             interactableInsideBall.transform.localRotation = Quaternion.identity;
             // The content gets an upward push of 100 and random sideways drift of up to 50 on x
             // and z.
             interactableInsideBall.rigidbody.AddForce(new Vector3(UnityEngine.Random.Range(-50f,50f), 100, UnityEngine.Random.Range(-50f,50f)));
 
-            CalviLioKit.Singleton<EffectsController>.instance.ShowSmokeParticles(gesture.ScreenPosition);
-            CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.OnSmoke);
+            EffectsController.instance.ShowSmokeParticles(gesture.ScreenPosition);
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.OnSmoke);
         }        
         gameObject.SetActive(false);
     }

@@ -16,7 +16,7 @@ public class ParkSign_Tap : MonoBehaviour
 
         isBusy = true;
 
-        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.onTapBallonsAndSign, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
+        GameManager.instance.soundKit.PlayClip(SceneSound.instance.onTapBallonsAndSign, CalviLioKit.SoundKitChannel.SFX_CHANNEL);
 
         // Two full spins. FastBeyond360 keeps -720 from collapsing to no turn, and taps are
         // ignored until OnComplete clears isBusy.
@@ -25,7 +25,7 @@ public class ParkSign_Tap : MonoBehaviour
             .OnComplete(() => { isBusy = false; });
 
         Gesture gesture = obj as Gesture;
-        CalviLioKit.Singleton<EffectsController>.instance.ShowTapParticles(gesture.ScreenPosition);
+        EffectsController.instance.ShowTapParticles(gesture.ScreenPosition);
     }
 
     // Use this for initialization

@@ -27,7 +27,7 @@ public class Scale : MonoBehaviour, IReceiverStorableEvents {
         // The item's tween is kept so release can stop it before resetting the view.
         interactableTween = interactable.view.transform.DOLocalMoveY(-0.07f, 0.5f).SetEase(Ease.OutBack).SetDelay(0.1f);
 
-        CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.onScale);
+        GameManager.instance.soundKit.PlayClip(SceneSound.instance.onScale);
     }
 
     void IReceiverStorableEvents.OnReleasedInteractable(Interactable interactable)

@@ -22,7 +22,7 @@ public class VendingMachineReceiver : MonoBehaviour, IClusterEvents  {
         rotatedWaterBottle.DOLocalMoveY(0.436f, 0.6f).SetEase(Ease.OutBounce).SetDelay(0.4f);
         // A separate sequence plays the drop sound 0.55 s in, independently of the move tween.
         DOTween.Sequence().AppendInterval(0.55f).AppendCallback(() =>
-            CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.vendingMachineDrop) );
+            GameManager.instance.soundKit.PlayClip(SceneSound.instance.vendingMachineDrop) );
 
         // The bottle can be dragged out only after it has been released.
         dragAndDropFromClusterGesture.enabled = true;

@@ -29,7 +29,7 @@ public class VendingMachineTap : MonoBehaviour {
                 isBusy = true;
 
                 Gesture gesture = obj as Gesture;
-                CalviLioKit.Singleton<EffectsController>.instance.ShowTapParticles(gesture.ScreenPosition);
+                EffectsController.instance.ShowTapParticles(gesture.ScreenPosition);
                 vendingView.localScale = new Vector3(1.2f, 0.8f, 1.2f);
                 vendingView.DOScale(Vector3.one, 0.7f).SetEase(Ease.OutElastic).OnComplete(() => { isBusy = false; });
 
@@ -40,7 +40,7 @@ public class VendingMachineTap : MonoBehaviour {
 
                 vendingMachineReceiver.ReleaseWaterBottle();
 
-                CalviLioKit.Singleton<GameManager>.instance.soundKit.PlayClip(CalviLioKit.Singleton<SceneSound>.instance.vendingMachineHit);
+                GameManager.instance.soundKit.PlayClip(SceneSound.instance.vendingMachineHit);
             }
         }
     }
