@@ -6,19 +6,16 @@ public class ButtonHatsPool : MonoBehaviour {
     //Returns the hat object in the pool with the same script that the parameter
     public ButtonHat GetHat(InteractableWearable wearable)
     {
-        // Stays null when no pooled hat references this wearable.
-        ButtonHat buttonHat = null;
-
         for (int i = 0; i < hats.Length; i++)
         {
             if (hats[i].originalHat == wearable)
             {
-                buttonHat = hats[i];
-                return buttonHat; //Work it only if we find the item in the pool
+                return hats[i]; //Work it only if we find the item in the pool
             }
         }
 
-        return buttonHat;
+        // No pooled hat references this wearable.
+        return null;
     }
 
     void Awake(){

@@ -38,7 +38,7 @@ public class CharacterSelectionDetector : MonoBehaviour, IDragAndDropEvents {
 
             // The room is told the character left before its object is deactivated.
             SceneController.instance.GetActualRoom().OnCharacterLeft(interactable.character);
-            ((Component)interactable).gameObject.SetActive(false);
+            interactable.gameObject.SetActive(false);
 
             GameManager.instance.soundKit.PlayClip(SceneSound.instance.CloseWindow, SoundKitChannel.SFX_CHANNEL);
         }

@@ -32,9 +32,6 @@ public class DockSlider : MonoBehaviour
 	{
 		dragging = true;
 		
-		TransformGesture gesture = obj as TransformGesture;
-		Vector3 touchPoint = gesture.ScreenPosition;
-		
 		deltaY = dockTransform.localPosition.y;
 		// touchStart keeps the starting y so OnTouchEnded can tell whether the drag went up or
 		// down.
@@ -46,7 +43,6 @@ public class DockSlider : MonoBehaviour
 		dragging = true;
 		
 		TransformGesture gesture = obj as TransformGesture;
-		Vector3 touchPoint = gesture.ScreenPosition;
 		
 		deltaY = deltaY + gesture.DeltaPosition.y;
 		

@@ -300,7 +300,7 @@ public class InteractableDragAndDrop : MonoBehaviour
             // assumed to carry an IDragAndDropEvents.
             if (newRaycastHits[i].collider != null && newRaycastHits[i].collider.transform.parent.gameObject != interactable.gameObject)
             {
-                IDragAndDropEvents dragAndDropReceiver = newRaycastHits[i].collider.GetComponent<IDragAndDropEvents>() as IDragAndDropEvents;
+                IDragAndDropEvents dragAndDropReceiver = newRaycastHits[i].collider.GetComponent<IDragAndDropEvents>();
 
                 dragAndDropReceivers.Add(dragAndDropReceiver);
                 dragAndDropReceiver.OnDraggingOver(interactable);

@@ -156,8 +156,8 @@ public class InteractableDrinkable : InteractableWithCharacter
     {
         // At 100, xz and y are both 1.0. At 50, xz is 0.8 and y is 0.5. At 10, xz is 0.64 and y is
         // 0.1, and then the content is hidden.
-        float amountCorrection = (float)drinkAmount * 0.004f + 0.6f;
-        contentGroup.localScale = new Vector3(amountCorrection, (float)drinkAmount * 0.01f, amountCorrection);
+        float amountCorrection = drinkAmount * 0.004f + 0.6f;
+        contentGroup.localScale = new Vector3(amountCorrection, drinkAmount * 0.01f, amountCorrection);
 
         if (drinkAmount <= 10)
         {
