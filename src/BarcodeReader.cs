@@ -10,7 +10,7 @@ public class BarcodeReader : MonoBehaviour, IDragAndDropEvents
 
     private Vector3 screenPosition;
     private Interactable lastInteractable;
-    private int randomNum = -1;
+    private int shownPriceIndex = -1;
 
     void IDragAndDropEvents.OnDragExit(Interactable interactable)
     {
@@ -36,20 +36,20 @@ public class BarcodeReader : MonoBehaviour, IDragAndDropEvents
                 EffectsController.instance.ShowTapParticles(screenPosition);
 
                 HidePrices();
-                int randomNumb;
+                int newPriceIndex;
 
                 // Range(0, 3) on ints gives 0 to 2, so priceObjects needs at least three entries.
                 // The loop forbids repeating the previous index, and the initial -1 lets the first
                 // roll through.
                 do
                 {
-                    randomNumb = UnityEngine.Random.Range(0, 3);
+                    newPriceIndex = UnityEngine.Random.Range(0, 3);
                 }
-                while (randomNumb == randomNum);
+                while (newPriceIndex == shownPriceIndex);
 
-                randomNum = randomNumb;
+                shownPriceIndex = newPriceIndex;
 
-                priceObjects[randomNum].SetActive(true);
+                priceObjects[shownPriceIndex].SetActive(true);
 
                 GameManager.instance.soundKit.PlayClip(SceneSound.instance.barcodeReader);
             }

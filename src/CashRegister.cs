@@ -23,7 +23,7 @@ public class CashRegister : MonoBehaviour, ICaptureCharacterEvents
 
     void ICaptureCharacterEvents.OnDragCharacterExit(Interactable interactable) { }
 
-    void ICaptureCharacterEvents.OnDragWithoutCapturedCharacter(Interactable ineractable) { }
+    void ICaptureCharacterEvents.OnDragWithoutCapturedCharacter(Interactable interactable) { }
 
     void ICaptureCharacterEvents.OnCharacterCaptured(Interactable interactable)
     {

@@ -178,10 +178,10 @@ public class DockSlider : MonoBehaviour
 	{	
 		if(dragging == false){
 			// Idle wobble of ±0.02, with cos and sin a quarter period apart.
-			float z = 1f + (0.02f * Mathf.Cos(6 * Time.time));
-			float w = 1f + (0.02f * Mathf.Sin(6 * Time.time));
+			float scaleX = 1f + (0.02f * Mathf.Cos(6 * Time.time));
+			float scaleY = 1f + (0.02f * Mathf.Sin(6 * Time.time));
 			
-			dragger.transform.localScale = new Vector3(z, w, 1);
+			dragger.transform.localScale = new Vector3(scaleX, scaleY, 1);
 
 		}
 	}

@@ -59,14 +59,14 @@ public class GameTitleController : MonoBehaviour
 		ShoppingTransform.localScale = Vector3.zero;
 		ShoppingBGTransform.localScale = Vector3.zero;
 
-		Color c1 = StoriesImage.color;
-		c1.a = 0;
+		Color hiddenColor = StoriesImage.color;
+		hiddenColor.a = 0;
 
-		StoriesImage.color = c1;
+		StoriesImage.color = hiddenColor;
 		StoriesTransform.localScale = new Vector3(0.8f,0.8f,0.8f);
 		// The play button takes the Stories image's RGB as well as alpha 0, not only the zero
 		// alpha.
-		ButtonPlayImage.color = c1;
+		ButtonPlayImage.color = hiddenColor;
 	}
 	
 	void Update ()
@@ -90,11 +90,11 @@ public class GameTitleController : MonoBehaviour
 		float coordY3 = 220 + (6 * Mathf.Cos(1.5f * Time.time));
 		DailyTransform.transform.localPosition = new Vector3(0, coordY3, 0);
 
-		float c1 = 1f + (0.02f * Mathf.Cos(8 * Time.time));
-		// c1 and c2 move oppositely between 0.98 and 1.02, so the play button pulses without
+		float scaleX = 1f + (0.02f * Mathf.Cos(8 * Time.time));
+		// scaleX and scaleY move oppositely between 0.98 and 1.02, so the play button pulses without
 		// changing area much.
-		float c2 = 1f - (0.02f * Mathf.Cos(8 * Time.time));
+		float scaleY = 1f - (0.02f * Mathf.Cos(8 * Time.time));
 
-		ButtonPlayTransform.transform.localScale = new Vector3(c1, c2, 1);
+		ButtonPlayTransform.transform.localScale = new Vector3(scaleX, scaleY, 1);
 	}
 }

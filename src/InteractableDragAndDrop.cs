@@ -478,8 +478,8 @@ public class InteractableDragAndDrop : MonoBehaviour
             {
                 // Jump height is 20% of the z gap to the start, so a 5-unit gap gives 1. It is
                 // negative when the object sits beyond the start in +z.
-                float tOnZ = (this.initialPosition.z - interactable.transform.position.z) * 0.2f;
-                interactable.transform.DOJump(interactable.cluster.ParentCluster.ClusterGroup.position, tOnZ, 1, 0.4f)
+                float jumpHeight = (this.initialPosition.z - interactable.transform.position.z) * 0.2f;
+                interactable.transform.DOJump(interactable.cluster.ParentCluster.ClusterGroup.position, jumpHeight, 1, 0.4f)
                     .OnComplete(delegate ()
                     {
                         interactable.SetBusy(false);
@@ -502,8 +502,8 @@ public class InteractableDragAndDrop : MonoBehaviour
         }
         else
         {
-            float tOnZ = (this.initialPosition.z - interactable.transform.position.z) * 0.2f;
-            interactable.transform.DOJump(this.initialPosition, tOnZ, 1, 0.4f)
+            float jumpHeight = (this.initialPosition.z - interactable.transform.position.z) * 0.2f;
+            interactable.transform.DOJump(this.initialPosition, jumpHeight, 1, 0.4f)
                 .OnComplete(delegate ()
                 {
                     interactable.SetBusy(false);
@@ -577,7 +577,7 @@ public class InteractableDragAndDrop : MonoBehaviour
 
     #region Unity methods
 
-    static Comparison<RaycastHit> cm = delegate (RaycastHit hit1, RaycastHit hit2)
+    static Comparison<RaycastHit> compareHitsByDepth = delegate (RaycastHit hit1, RaycastHit hit2)
     {
         return hit1.point.z.CompareTo(hit2.point.z);
     };

@@ -171,8 +171,8 @@ public class ReceiverCollector : MonoBehaviour, IDragAndDropEvents
         }
 
 
-        var tapEvent = obj as TouchScript.Gestures.Gesture;
-        EffectsController.instance.ShowSmokeParticles(tapEvent.ScreenPosition);
+        var gesture = obj as TouchScript.Gestures.Gesture;
+        EffectsController.instance.ShowSmokeParticles(gesture.ScreenPosition);
 
 
         // The bag is hidden only after its contents have been moved out above.

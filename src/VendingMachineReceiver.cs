@@ -46,18 +46,18 @@ public class VendingMachineReceiver : MonoBehaviour, IClusterEvents  {
         // This is the count of display bottles to hide: free cluster slots, plus one while a
         // bottle waits. For example, max 5, actual 3 and a waiting bottle gives 3. Lower indices
         // hide, and index n is shown with the pop.
-        int numberOfMachines = cluster.MaxClusterMembers - cluster.ActualClusterMembers + clusterMemberDelta;
+        int hiddenMemberCount = cluster.MaxClusterMembers - cluster.ActualClusterMembers + clusterMemberDelta;
         if (vendingMachineTap.isBottleWaiting)
-            numberOfMachines++;
+            hiddenMemberCount++;
 
         for (int i = 0; i < clusterMembers.Length; i++)
         {
-            if(i <= numberOfMachines)
+            if(i <= hiddenMemberCount)
             {
                 clusterMembers[i].gameObject.transform.localScale = new Vector3(1.2f, 0.6f, 1.2f);
                 clusterMembers[i].gameObject.transform.DOScale(Vector3.one, 0.3f).SetEase(Ease.OutBack);
             }
-            clusterMembers[i].gameObject.SetActive(i >= numberOfMachines);
+            clusterMembers[i].gameObject.SetActive(i >= hiddenMemberCount);
         }
     }
 
