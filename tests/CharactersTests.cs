@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>
-	/// Jobs 9–15: the dock, seats, wearables, the cup and the whistle. Which adult and which kid sit
+	/// The dock, seats, wearables, the cup and the whistle. Which adult and which kid sit
 	/// at start is the intro's draw, so the tests ask who is seated instead of naming them.
 	/// </summary>
 	public class CharactersTests {

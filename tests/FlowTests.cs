@@ -9,7 +9,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>
-	/// Jobs 1–8: game flow and navigation.
+	/// Game flow and navigation.
 	/// </summary>
 	public class FlowTests {
 

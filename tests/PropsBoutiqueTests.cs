@@ -6,7 +6,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>
-	/// Jobs 20–23: the bag, the clothes rack, the vending machine, the ATM and the cash register, in
+	/// The bag, the clothes rack, the vending machine, the ATM and the cash register, in
 	/// the boutique inside room 2 and outside room 1.
 	/// </summary>
 	public class PropsBoutiqueTests {

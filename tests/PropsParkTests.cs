@@ -7,7 +7,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>
-	/// Jobs 25–28, 31 and 32: broom, gachapon, balloons and sign, fitting room, mannequin, ambience.
+	/// Broom, gachapon, balloons and sign, fitting room, mannequin, ambience.
 	/// </summary>
 	public class PropsParkTests {
 

@@ -5,7 +5,7 @@ using Xunit;
 namespace Tests {
 
 	/// <summary>
-	/// Jobs 16–19, 24, 29, 30: drag and drop, doors, shelves, scale, barcode reader, freezer and
+	/// Drag and drop, doors, shelves, scale, barcode reader, freezer and
 	/// litter, in the supermarket inside room 1 and outside room 4.
 	/// </summary>
 	public class PropsSupermarketTests {
